@@ -1,0 +1,7 @@
+namespace Welririx.Core.AccessControl
+{
+    public interface IAccessUser
+    {
+        Data.CDBProvider UsersDefaultProvider { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Welririx.Core.ConfigurationNew.Derived.Dashboard
+{
+    public enum AxisFormat
+    {
+        Number,
+        Date
+    }
+}

@@ -1,0 +1,8 @@
+namespace Welririx.Core
+{
+    public enum ResultSeverity
+    {
+        Success,
+        Error
+    }
+}
