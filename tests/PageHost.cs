@@ -1,3 +1,6 @@
+// libgdiplus draws text through Pango, which is not safe to call from two threads at once
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Welririx.Tests
 {
     /// <summary>
