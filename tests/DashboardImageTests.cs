@@ -11,13 +11,16 @@ namespace Welririx.Tests
             Xunit.Assert.True(PageHost.CountPixels(image, UI.Web.Controls.Charts.LineChart.SeriesColors[0], 300, 600) > 50);
         }
 
-        [Xunit.Fact]
-        public void MissingConfigNameGivesTheErrorImage()
+        [Xunit.Theory]
+        [Xunit.InlineData("w=300&h=200")]
+        [Xunit.InlineData("configName=nope&w=300&h=200")]
+        [Xunit.InlineData("configName=sales&w=300&h=10")]
+        public void MissingConfigOrBadSizeGivesTheErrorImage(string query)
         {
-            System.Drawing.Bitmap image = PageHost.Run<DashboardImages.DashboardImage>("w=300&h=200");
+            System.Drawing.Bitmap image = PageHost.Run<DashboardImages.DashboardImage>(query);
 
             Xunit.Assert.Equal(System.Drawing.Color.Pink.ToArgb(), image.GetPixel(0, 0).ToArgb());
-            Xunit.Assert.Equal(0, PageHost.CountPixels(image, UI.Web.Controls.Charts.LineChart.SeriesColors[0], 0, 300));
+            Xunit.Assert.Equal(0, PageHost.CountPixels(image, UI.Web.Controls.Charts.LineChart.SeriesColors[0], 0, image.Width));
         }
 
         [Xunit.Fact]

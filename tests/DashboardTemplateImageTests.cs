@@ -16,7 +16,9 @@ namespace Welririx.Tests
         {
             System.Drawing.Bitmap image = PageHost.Run<DashboardImages.DashboardTemplateImage>("unique-id=sales&provider=Nowhere&w=600&h=300");
 
-            Xunit.Assert.Equal(System.Drawing.Color.Pink.ToArgb(), image.GetPixel(0, 0).ToArgb());
+            // The provider's own error is drawn in the panel, not an unexpected error over the whole image
+            Xunit.Assert.Equal(System.Drawing.Color.White.ToArgb(), image.GetPixel(0, 0).ToArgb());
+            Xunit.Assert.Equal(System.Drawing.Color.Pink.ToArgb(), image.GetPixel(8, 8).ToArgb());
             Xunit.Assert.Equal(0, PageHost.CountPixels(image, UI.Web.Controls.Charts.LineChart.SeriesColors[0], 0, 600));
         }
 

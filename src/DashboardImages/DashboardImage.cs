@@ -37,8 +37,8 @@ namespace Welririx.DashboardImages
                 // Work out size: no maximum dimensions member, so just make it so it will fit on screen
                 if (Request.QueryString["w"] != null) {
                     // Width/height have been specified, so don't worry about the configureation
-                    m_Width = int.Parse(Request.QueryString["w"]);
-                    m_Height = int.Parse(Request.QueryString["h"]);
+                    int.TryParse(Request.QueryString["w"], out m_Width);
+                    int.TryParse(Request.QueryString["h"], out m_Height);
                 }
                 else if (r.IsSuccess && m_UserConfig != null) {
                     // Size defined by config when not specified in query string
@@ -50,10 +50,10 @@ namespace Welririx.DashboardImages
                     m_Height = 100;
                 }
 
-                if (m_Width == 0 || m_Height == 0) {
+                if (m_Width <= 0 || m_Height <= 20 || m_Width > m_MaxSize || m_Height > m_MaxSize) {
                     m_Width = 200;
                     m_Height = 200;
-                    r = new Core.Result(34004L, Core.ResultSeverity.Error, "Width and height not set: " + (m_UserConfig != null ? m_UserConfig.ConfigName : null));
+                    r = new Core.Result(34004L, Core.ResultSeverity.Error, "Width and height not set or out of range: " + (m_UserConfig != null ? m_UserConfig.ConfigName : null));
                 }
 
                 m_Height -= 20;
@@ -64,7 +64,8 @@ namespace Welririx.DashboardImages
                     if (m_UserConfig != null)
                         m_UserConfig.ResetExpireTime();
 
-                    g.FillRectangle(new System.Drawing.SolidBrush(UI.Web.Controls.ChartColors.Background), 0, 0, m_Width, m_Height);
+                    using (System.Drawing.SolidBrush backgroundBrush = new System.Drawing.SolidBrush(UI.Web.Controls.ChartColors.Background))
+                        g.FillRectangle(backgroundBrush, 0, 0, m_Width, m_Height);
 
                     if (r.IsSuccess)
                         r = DrawPanels(g, map);
@@ -203,10 +204,15 @@ namespace Welririx.DashboardImages
                 var configContext = Session[configLiteralSessionId] as Core.ConfigurationNew.Derived.Dashboard.DashboardConfigElement;
 
                 // Might still want to load user options for this dashboard, by it seems incredibly unlikely this will ever be the case
-                m_UserConfig = UI.Web.Controls.MyWelririxItemUserConfig.CreateUserConfig(configContext) as UI.Web.Controls.DashboardUserConfig;
-                m_UserConfig.Show = true;
-                m_UserConfig.IsWelririx8HomePageItem = false;
+                if (configContext != null) {
+                    m_UserConfig = UI.Web.Controls.MyWelririxItemUserConfig.CreateUserConfig(configContext) as UI.Web.Controls.DashboardUserConfig;
+                    m_UserConfig.Show = true;
+                    m_UserConfig.IsWelririx8HomePageItem = false;
+                }
             }
+
+            if (r.IsSuccess && m_UserConfig == null)
+                r += new Core.Result(34009L, Core.ResultSeverity.Error, "Dashboard config not found: " + (configLiteralSessionId ?? configName));
 
             return r;
         }

@@ -16,8 +16,8 @@ namespace Welririx.DashboardImages {
                 // Work out size: no maximum dimensions member, so just make it so it will fit on screen
                 if (Request.QueryString["w"] != null) {
                     // Width/height have been specified, so don't worry about the configureation
-                    m_Width = int.Parse(Request.QueryString["w"]);
-                    m_Height = int.Parse(Request.QueryString["h"]);
+                    int.TryParse(Request.QueryString["w"], out m_Width);
+                    int.TryParse(Request.QueryString["h"], out m_Height);
                 }
                 else {
                     m_Width = 100;
@@ -28,10 +28,10 @@ namespace Welririx.DashboardImages {
                     m_TemplateProviderName = Request.QueryString["provider"];
                 }
 
-                if (m_Width == 0 || m_Height == 0) {
+                if (m_Width <= 0 || m_Height <= 0 || m_Width > m_MaxSize || m_Height > m_MaxSize) {
                     m_Width = 200;
                     m_Height = 200;
-                    r = new Core.Result(34004L, Core.ResultSeverity.Error, "Width and height not set.");
+                    r = new Core.Result(34004L, Core.ResultSeverity.Error, "Width and height not set or out of range.");
                 }
 
                 im = new System.Drawing.Bitmap(m_Width, m_Height);
@@ -40,7 +40,8 @@ namespace Welririx.DashboardImages {
 
                     color = System.Drawing.Color.White;
 
-                    g.FillRectangle(new System.Drawing.SolidBrush(color), 0, 0, m_Width, m_Height);
+                    using (System.Drawing.SolidBrush backgroundBrush = new System.Drawing.SolidBrush(color))
+                        g.FillRectangle(backgroundBrush, 0, 0, m_Width, m_Height);
 
                     if (r.IsSuccess) {
 
@@ -215,6 +216,8 @@ namespace Welririx.DashboardImages {
                 hasQueries = true;
 
                 r = Core.ServerApplication.GetProvider(this.m_TemplateProviderName, ref thisProvider);
+                if (r.HasFailed)
+                    break;
 
                 gauge.AddQuery(queryConfig.Description, queryConfig.GetQueryString(thisProvider.PlatformVendor));
             }

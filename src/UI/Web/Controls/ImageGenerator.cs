@@ -5,6 +5,9 @@ namespace Welririx.UI.Web.Controls
     /// </summary>
     public abstract class ImageGenerator : System.Web.UI.Page
     {
+        // Largest width or height of an image, so that a request can't exhaust the memory
+        protected static readonly int m_MaxSize = 4096;
+
         protected abstract void Generate(out ClientImageMap map, out System.Drawing.Image im);
 
         public string ChartClientId { get { return Request.QueryString["clientId"]; } }

@@ -14,14 +14,14 @@ namespace Welririx.UI.Web.Controls.ChartImages {
 
             if (Request.QueryString["w"] != null) {
                 // Width/height have been specified, so don't worry about the configureation
-                this.m_Width = int.Parse(Request.QueryString["w"]);
-                this.m_Height = int.Parse(Request.QueryString["h"]);
+                int.TryParse(Request.QueryString["w"], out this.m_Width);
+                int.TryParse(Request.QueryString["h"], out this.m_Height);
             }
             
-            if (this.m_Width == 0 || this.m_Height == 0) {
+            if (this.m_Width <= 0 || this.m_Height <= 0 || this.m_Width > m_MaxSize || this.m_Height > m_MaxSize) {
                 this.m_Width = 500;
                 this.m_Height = 200;
-                r = new Welririx.Core.Result(59003L, Core.ResultSeverity.Error, "Width and height parameters missing");
+                r = new Welririx.Core.Result(59003L, Core.ResultSeverity.Error, "Width and height parameters missing or out of range");
             }
 
             im = new System.Drawing.Bitmap(this.m_Width, this.m_Height);
@@ -45,6 +45,7 @@ namespace Welririx.UI.Web.Controls.ChartImages {
             if (r.HasFailed) {
                 // Create an error image
                 try {
+                    im.Dispose();
                     im = new System.Drawing.Bitmap(this.m_Width, this.m_Height);
                     map = new ClientImageMap();
                     g = System.Drawing.Graphics.FromImage(im);
