@@ -89,7 +89,7 @@ namespace Welririx.DashboardImages
                 return Core.Result.NoDataFound;
 
             // Work out the dimensions for each panel container
-            int panel_width = (int)(m_Width / visibleNum - 2 * m_Padding);
+            int panel_width = m_Width / visibleNum - 2 * m_Padding;
             int panel_height = m_Height - 2 * m_Padding;
             int panel_left = m_Padding;
             int panel_top = m_Padding;
@@ -320,14 +320,14 @@ namespace Welririx.DashboardImages
                 g.DrawLine(System.Drawing.Pens.Black, errorRectangle.Left, errorRectangle.Top, errorRectangle.Right, errorRectangle.Top);
 
                 errorFont = new System.Drawing.Font("Arial", 7, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel);
-                errorText = r.Exception.StackTrace.ToString();
+                errorText = r.Exception.StackTrace;
                 size = g.MeasureString(errorText, errorFont, errorRectangle.Size, sf);
                 g.DrawString(errorText, errorFont, new System.Drawing.SolidBrush(UI.Web.Controls.ChartColors.TextError), errorRectangle, sf);
 
                 // Substract the error type title height from the rectangle
                 errorRectangle = new System.Drawing.RectangleF(errorRectangle.Left, errorRectangle.Top + size.Height, errorRectangle.Width, errorRectangle.Height - size.Height);
 
-                UI.Web.Controls.ClientArea errorArea = UI.Web.Controls.ClientArea.CreateRectangle(x, y, w, h, null, r.Exception.StackTrace.ToString(), ChartClientId);
+                UI.Web.Controls.ClientArea errorArea = UI.Web.Controls.ClientArea.CreateRectangle(x, y, w, h, null, r.Exception.StackTrace, ChartClientId);
                 map.Areas.Add(errorArea);
             }
 

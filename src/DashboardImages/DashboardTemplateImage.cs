@@ -38,8 +38,6 @@ namespace Welririx.DashboardImages {
                 using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(im)) {
                     System.Drawing.Color color = System.Drawing.Color.White;
 
-                    color = System.Drawing.Color.White;
-
                     using (System.Drawing.SolidBrush backgroundBrush = new System.Drawing.SolidBrush(color))
                         g.FillRectangle(backgroundBrush, 0, 0, m_Width, m_Height);
 
@@ -97,7 +95,7 @@ namespace Welririx.DashboardImages {
                 return Core.Result.NoDataFound;
 
             // Work out the dimensions for each panel container
-            int panel_width = (int)(m_Width / visibleNum - 2 * m_Padding);
+            int panel_width = m_Width / visibleNum - 2 * m_Padding;
             int panel_height = m_Height - 2 * m_Padding;
             int panel_left = m_Padding;
             int panel_top = m_Padding;

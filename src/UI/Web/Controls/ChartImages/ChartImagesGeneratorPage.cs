@@ -75,9 +75,7 @@ namespace Welririx.UI.Web.Controls.ChartImages {
             if (key == null)
                 r += new Welririx.Core.Result(59005L, Core.ResultSeverity.Error, "The image key parameter is missing");
 
-            var o = SessionUtils.GetDatabaseSessionValue<object>(Session, this.CurrentUser, key);
-            if (o is Welririx.UI.Web.Controls.Charts.Chart)
-                _ChartImage = (Welririx.UI.Web.Controls.Charts.Chart)o;
+            _ChartImage = SessionUtils.GetDatabaseSessionValue<Welririx.UI.Web.Controls.Charts.Chart>(Session, this.CurrentUser, key);
             
             if (_ChartImage == null) {
                 _ChartImage = new Welririx.UI.Web.Controls.Charts.PlaceHolderChart();
