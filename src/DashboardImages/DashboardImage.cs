@@ -101,7 +101,7 @@ namespace Welririx.DashboardImages
                 if (userPanelConfig.Show) {
                     if (drawBorder) {
                         // Draw a border between panels...
-                        g.DrawLine(panelPen, panel_left - 8, m_Height, panel_left - m_Padding, 0);
+                        g.DrawLine(panelPen, panel_left - m_Padding, m_Height, panel_left - m_Padding, 0);
                     }
                     else
                         drawBorder = true;
