@@ -67,10 +67,10 @@ namespace Welririx.DashboardImages {
             // 1 Get original configs from the dashboard collection cfg file        
             Welririx.Core.ConfigurationNew.Derived.Dashboard.DashboardConfig dashboardCollectionConfig = (Welririx.Core.ConfigurationNew.Derived.Dashboard.DashboardConfig)(Core.ServerApplication.ConfigContext.GetConfig("MyWelririx"));
             
-            foreach (Welririx.Core.ConfigurationNew.Derived.Dashboard.FamilyConfigElement FamilyConfigElement in dashboardCollectionConfig.Config.Families.Families) {
-                foreach (Welririx.Core.ConfigurationNew.Derived.Dashboard.DashboardConfigElement DashboardConfigElement in FamilyConfigElement.Dashboards) {
-                    if (DashboardConfigElement.UniqueId == uniqueId) {
-                        foundDashboardConfigElement = DashboardConfigElement;
+            foreach (Welririx.Core.ConfigurationNew.Derived.Dashboard.FamilyConfigElement familyConfigElement in dashboardCollectionConfig.Config.Families.Families) {
+                foreach (Welririx.Core.ConfigurationNew.Derived.Dashboard.DashboardConfigElement dashboardConfigElement in familyConfigElement.Dashboards) {
+                    if (dashboardConfigElement.UniqueId == uniqueId) {
+                        foundDashboardConfigElement = dashboardConfigElement;
                         break;
                     }
                 }
@@ -87,10 +87,10 @@ namespace Welririx.DashboardImages {
         private Core.Result DrawPanels(System.Drawing.Graphics g, UI.Web.Controls.ClientImageMap map, System.Drawing.Color backColor)
         {
 
-            Welririx.Core.ConfigurationNew.Derived.Dashboard.DashboardConfigElement DashboardConfigElement = this.GetDashboardConfigElement();
+            Welririx.Core.ConfigurationNew.Derived.Dashboard.DashboardConfigElement dashboardConfigElement = this.GetDashboardConfigElement();
 
 
-            int visibleNum = this.GetPanelCount(DashboardConfigElement);
+            int visibleNum = this.GetPanelCount(dashboardConfigElement);
             if (visibleNum == 0)
                 return Core.Result.NoDataFound;
 
@@ -102,7 +102,7 @@ namespace Welririx.DashboardImages {
 
             bool drawBorder = false;
 
-            foreach (Welririx.Core.ConfigurationNew.Derived.Dashboard.PanelConfigElement panelConfigElement  in DashboardConfigElement.Panels) {
+            foreach (Welririx.Core.ConfigurationNew.Derived.Dashboard.PanelConfigElement panelConfigElement  in dashboardConfigElement.Panels) {
 
                 if (drawBorder) {
                     // Draw a border between panels...
@@ -187,7 +187,7 @@ namespace Welririx.DashboardImages {
 
         private int GetPanelCount(Welririx.Core.ConfigurationNew.Derived.Dashboard.DashboardConfigElement Dashboard) {
             int count = 0;
-            foreach (Welririx.Core.ConfigurationNew.Derived.Dashboard.PanelConfigElement PanelConfigElement in Dashboard.Panels) {
+            foreach (Welririx.Core.ConfigurationNew.Derived.Dashboard.PanelConfigElement panelConfigElement in Dashboard.Panels) {
                 count += 1;
             }
             return count;
