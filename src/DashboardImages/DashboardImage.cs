@@ -218,7 +218,7 @@ namespace Welririx.DashboardImages
         }
 
         /// <summary>
-        /// Add parameters to a MyWelririxGaugeAdapter
+        /// Add parameters to a DashboardAdapter
         /// </summary>
         /// <param name="gauge"></param>
         /// <param name="userPanelConfig"></param>
